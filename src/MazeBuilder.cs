@@ -620,7 +620,7 @@ public class MazeBuilder : MonoBehaviour
 			doorPositsionsY1.Add(positionY1);
 			do {
 				positionY1 = UnityEngine.Random.Range(0, maze.GetUpperBound(1) + 1);
-			} while (doorPositsionsY1.Contains(positionY1));
+			} while (doorPositsionsY2.Contains(positionY1));
 			doorPositsionsY2.Add(positionY1);
 			do {
 				positionX1 = UnityEngine.Random.Range(0, maze.GetUpperBound(0) + 1);
