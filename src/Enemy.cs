@@ -101,7 +101,6 @@ public class Enemy : PausableBehaviour
 	/// </summary>
 	public void TeleportEnemyToPlayer(int distance)
 	{
-		System.Console.WriteLine("DEBUGTP " + Time.time + " " + System.Environment.StackTrace.Split('\n')[2]);
 		Vector3 playerPosition = MazeBuilder.instance.characterScript.transform.position;
 		float tileSize = MazeBuilder.instance.tileSize;
 		Vector3 bestPosition = transform.position;
