@@ -134,6 +134,12 @@ public class SoundManager : MonoBehaviour
 			 
 		}
 
+        // count down the block that a one-instance sound set in PlaySound
+        if (justPlayedClipTimer > 0)
+        {
+            justPlayedClipTimer -= Time.deltaTime;
+        }
+
        
         
     
