@@ -340,13 +340,6 @@ namespace UnityEngine
 					}
 				}
 			}
-			foreach (var entry in now)
-			{
-				if (!s_Overlaps.ContainsKey(entry.Key))
-				{
-					Contact(entry.Value, true);
-				}
-			}
 			foreach (var entry in s_Overlaps)
 			{
 				var pair = entry.Value;
@@ -354,6 +347,13 @@ namespace UnityEngine
 					&& pair.Item1.m_GameObject.activeInHierarchy && pair.Item2.m_GameObject.activeInHierarchy)
 				{
 					Contact(pair, false);
+				}
+			}
+			foreach (var entry in now)
+			{
+				if (!s_Overlaps.ContainsKey(entry.Key))
+				{
+					Contact(entry.Value, true);
 				}
 			}
 			s_Overlaps = now;
