@@ -22,6 +22,30 @@ public static class Make
 		return Obj(name, parent, Vector3.zero);
 	}
 
+	/// <summary>
+	/// The player: a "Character" box with a Rigidbody, the main camera on its pivot, and the
+	/// MyFirstPersonController that the sticks drive.
+	/// </summary>
+	public static GameObject Player(Vector3 position, SWJoystick left, SWJoystick right, out GameObject cam)
+	{
+		GameObject player = Obj("Player", null, position);
+		player.tag = "Character";
+		Box(player, Vector3.zero, new Vector3(0.6f, 1.8f, 0.6f));
+		player.AddComponent<Rigidbody>();
+		GameObject pivot = Obj("cameraPivot", player, new Vector3(0f, 0.6f, 0f));
+		cam = Obj("Main Camera", pivot);
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>().fieldOfView = 60f;
+
+		MyFirstPersonController controller = player.AddComponent<MyFirstPersonController>();
+		controller.moveJoystick = left;
+		controller.lookJoystick = right;
+		controller.cameraPivot = pivot.transform;
+		controller.speed = 3f;
+		controller.tiltLimit = 60f;
+		return player;
+	}
+
 	public static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger = false)
 	{
 		BoxCollider box = go.AddComponent<BoxCollider>();

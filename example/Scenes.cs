@@ -164,21 +164,8 @@ public static partial class Scenes
 		SWJoystick left, right;
 		Make.Joysticks(uiCamera, new UIButton[0], out left, out right);
 
-		GameObject player = Make.Obj("Player", null, new Vector3(0f, 1.1f, 0f));
-		player.tag = "Character";
-		Make.Box(player, Vector3.zero, new Vector3(0.6f, 1.8f, 0.6f));
-		player.AddComponent<Rigidbody>();
-		GameObject pivot = Make.Obj("cameraPivot", player, new Vector3(0f, 0.6f, 0f));
-		GameObject cam = Make.Obj("Main Camera", pivot);
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>().fieldOfView = 60f;
-
-		MyFirstPersonController controller = player.AddComponent<MyFirstPersonController>();
-		controller.moveJoystick = left;
-		controller.lookJoystick = right;
-		controller.cameraPivot = pivot.transform;
-		controller.speed = 3f;
-		controller.tiltLimit = 60f;
+		GameObject cam;
+		GameObject player = Make.Player(new Vector3(0f, 1.1f, 0f), left, right, out cam);
 
 		CharacterScriptStandart character = player.AddComponent<CharacterScriptStandart>();
 		character.audiFootsteps = Make.Audio(player);
