@@ -8,11 +8,6 @@ public class UIStateToggleBtn : UIButton
 
 	protected int curStateIndex;
 
-	public int StateNum
-	{
-		get { return curStateIndex; }
-	}
-
 	public string StateName
 	{
 		get { return stateNames[curStateIndex]; }

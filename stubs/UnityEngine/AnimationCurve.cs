@@ -19,32 +19,9 @@ namespace UnityEngine {
 		// Kept sorted by time.
 		public Keyframe[] keys;
 
-		public AnimationCurve() {
-			keys = new Keyframe[0];
-		}
-
 		public AnimationCurve(params Keyframe[] keys) {
 			this.keys = (Keyframe[])keys.Clone();
 			Array.Sort(this.keys, (p, q) => p.time.CompareTo(q.time));
-		}
-
-		public int length { get { return keys.Length; } }
-
-		// Returns the new key's index, or -1 when a key already sits at that time.
-		public int AddKey(Keyframe key) {
-			int index = 0;
-			while (index < keys.Length && keys[index].time < key.time) index++;
-			if (index < keys.Length && keys[index].time == key.time) return -1;
-			Keyframe[] grown = new Keyframe[keys.Length + 1];
-			Array.Copy(keys, 0, grown, 0, index);
-			grown[index] = key;
-			Array.Copy(keys, index, grown, index + 1, keys.Length - index);
-			keys = grown;
-			return index;
-		}
-
-		public int AddKey(float time, float value) {
-			return AddKey(new Keyframe(time, value));
 		}
 
 		public float Evaluate(float time) {

@@ -16,10 +16,6 @@ namespace UnityEngine
 
 		public int layer;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, true)
 		{
 		}
@@ -163,11 +159,6 @@ namespace UnityEngine
 			{
 				Collect(child, includeInactive, found);
 			}
-		}
-
-		public void SendMessage(string methodName)
-		{
-			Engine.SendMessage(this, methodName, null);
 		}
 
 		/// <summary>

@@ -6,11 +6,6 @@ namespace UnityEngine {
 	public struct LayerMask {
 		int mask;
 
-		public int value {
-			get { return mask; }
-			set { mask = value; }
-		}
-
 		public static implicit operator int(LayerMask layerMask) { return layerMask.mask; }
 
 		public static implicit operator LayerMask(int intVal) {

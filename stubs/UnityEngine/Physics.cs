@@ -13,7 +13,6 @@ namespace UnityEngine
 		public bool enabled
 		{
 			get { return m_Enabled; }
-			set { m_Enabled = value; }
 		}
 
 		public abstract Bounds bounds { get; }
@@ -69,11 +68,6 @@ namespace UnityEngine
 		public float distance { get; internal set; }
 		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
-
-		public Transform transform
-		{
-			get { return collider == null ? null : collider.transform; }
-		}
 	}
 
 	public class Collision
@@ -93,24 +87,9 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Vector3 origin, Vector3 direction)
-		{
-			return Raycast(new Ray(origin, direction), out RaycastHit hit, Mathf.Infinity, -1);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask = -1)
-		{
-			return Raycast(new Ray(origin, direction), out RaycastHit hit, maxDistance, layerMask);
-		}
-
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1)
 		{
 			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = -1)
-		{
-			return Raycast(ray, out RaycastHit hit, maxDistance, layerMask);
 		}
 
 		/// <summary>

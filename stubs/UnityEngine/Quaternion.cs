@@ -60,9 +60,6 @@ namespace UnityEngine {
 				}
 				return new Vector3(Degrees360(ex), Degrees360(ey), Degrees360(ez));
 			}
-			set {
-				this = Euler(value);
-			}
 		}
 
 		static float Degrees360(double radians) {
@@ -151,13 +148,6 @@ namespace UnityEngine {
 			double rw = a.w * ka + bw * kb;
 			double len = Math.Sqrt(rx * rx + ry * ry + rz * rz + rw * rw);
 			return new Quaternion((float)(rx / len), (float)(ry / len), (float)(rz / len), (float)(rw / len));
-		}
-
-		// Angle in degrees between two rotations.
-		public static float Angle(Quaternion a, Quaternion b) {
-			float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			if (dot > 1f - 1e-6f) return 0f;
-			return (float)(Math.Acos(dot) * 2 * (180.0 / Math.PI));
 		}
 
 		static float Dot(Quaternion a, Quaternion b) {

@@ -138,16 +138,6 @@ namespace UnityEngine
 			Changed();
 		}
 
-		public int childCount
-		{
-			get { return m_Children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return m_Children[index];
-		}
-
 		/// <summary>
 		/// A child by name, or by a path of names separated by '/'.
 		/// </summary>
@@ -195,11 +185,6 @@ namespace UnityEngine
 		public void Rotate(Vector3 eulerAngles)
 		{
 			localRotation = m_LocalRotation * Quaternion.Euler(eulerAngles);
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle));
 		}
 
 		public void LookAt(Vector3 worldPosition)
