@@ -135,6 +135,7 @@ public static partial class Scenes
 
 		GameObject flashlight = Make.Obj("flashlight", cam, new Vector3(0.2f, -0.2f, 0f));
 		character.flashlight = flashlight.AddComponent<Light>();
+		flashlight.AddComponent<FlashlightMovement>();
 		character.flashlight.type = LightType.Spot;
 		character.flashlight.range = 15f;
 		character.standartLight = Make.Obj("standartLight", player).AddComponent<Light>();
