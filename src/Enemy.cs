@@ -97,10 +97,13 @@ public class Enemy : PausableBehaviour
 
 	/// <summary>
 	/// Puts the enemy on the centre of the tile whose distance from the player is nearest to the
-	/// given distance, then sends it to the player.
+	/// given distance, then sends it to the player. Nothing while paused or after game over.
 	/// </summary>
 	public void TeleportEnemyToPlayer(int distance)
 	{
+		if(MazeBuilder.instance.pause || MazeBuilder.instance.gameOver)
+			return;
+
 		Vector3 playerPosition = MazeBuilder.instance.characterScript.transform.position;
 		float tileSize = MazeBuilder.instance.tileSize;
 		Vector3 bestPosition = transform.position;
@@ -160,7 +163,8 @@ public class Enemy : PausableBehaviour
 	}
 
 	/// <summary>
-	/// Returns true when a closed room door lies ahead; the enemy then stops and opens it.
+	/// Returns true when a closed room door lies ahead while roaming; the enemy then stops and opens
+	/// it. Going to the player, it breaks the door and walks on.
 	/// </summary>
 	bool CheckForDoor(Vector3 direction)
 	{
@@ -173,6 +177,11 @@ public class Enemy : PausableBehaviour
 			else
 				return false;
 
+			if(!door.isOpen && state != EnemyState.RANDOM)
+			{
+				door.DestroyDoor();
+				return false;
+			}
 			if(!door.isOpen)
 			{
 				StartCoroutine(OpenDoor());

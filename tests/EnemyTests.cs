@@ -185,23 +185,54 @@ public class EnemyTests
 		Assert.Equal(MazeTests.Centre(t.x + 2, t.y), e.transform.position);
 	}
 
-	// Job 11: a closed room door in the way is opened with OpenClose(false), away from the enemy.
+	/// <summary>
+	/// Stands the player on the room door's tile; returns the centre of the tile across the closed
+	/// door.
+	/// </summary>
+	internal static Vector3 AcrossDoor(MazeBuilder m, Door_Room_Script room)
+	{
+		int ahead = ((int)System.Math.Round(room.transform.eulerAngles.y / 90f) + 1) % 4;
+		m.player.transform.position = MazeTests.Centre(room.info.x, room.info.y);
+		return Next(room.info.x, room.info.y, ahead);
+	}
+
+	// Job 11: a closed room door in the way: roaming, the enemy opens it with OpenClose(false), away
+	// from itself; going to the player, it breaks it and walks through. A teleport while paused or
+	// after game over leaves it where it is.
 	[Fact]
-	public void EnemyOpensAClosedRoomDoor()
+	public void EnemyOpensARoomDoorWhenRoamingAndBreaksItWhenHunting()
 	{
 		MazeBuilder m = MazeTests.Build();
 		Enemy e = m.enemyScript;
 		Driver.Wait(1f);
-		Door_Room_Script room = ((Door_Room_Script[])Object.FindObjectsOfType(typeof(Door_Room_Script)))[0];
-		int ahead = ((int)System.Math.Round(room.transform.eulerAngles.y / 90f) + 1) % 4;
-		m.player.transform.position = MazeTests.Centre(room.info.x, room.info.y);
-		m.enemy.transform.position = Next(room.info.x, room.info.y, ahead);
+		Door_Room_Script[] rooms = (Door_Room_Script[])Object.FindObjectsOfType(typeof(Door_Room_Script));
+		Door_Room_Script room = rooms[0];
+		m.enemy.transform.position = AcrossDoor(m, room);
 		Driver.Step();
 		Send(e);
+		e.state = Enemy.EnemyState.RANDOM;
 		Walk(m, 150, () => room.isOpen);
-		Assert.True(room.isOpen && !room.opendOut);
-		Assert.Equal(TileOf(Next(room.info.x, room.info.y, ahead)), TileOf(e.transform.position));
-		Assert.False(m.gameOver);
+		Assert.True(room.isOpen && !room.opendOut && room.door.activeSelf);
+		Assert.Equal(TileOf(AcrossDoor(m, room)), TileOf(e.transform.position));
+		m.Pause();
+		Vector3 at = e.transform.position;
+		e.TeleportEnemyToPlayer(50);
+		Assert.Equal(at, e.transform.position);
+		m.Pause();
+
+		room = rooms[1];
+		m.enemy.transform.position = AcrossDoor(m, room);
+		Driver.Step();
+		Send(e);
+		Walk(m, 300, () => m.gameOver);
+		Assert.False(room.door.activeSelf);
+		Assert.True(room.Trigger == null);
+		Assert.Equal(new Vector2(room.info.x, room.info.y), TileOf(e.transform.position));
+		Assert.True(m.gameOver);
+		at = e.transform.position;
+		e.TeleportEnemyToPlayer(50);
+		Assert.Equal(at, e.transform.position);
+		Play.NoErrors();
 	}
 
 	// Job 11: roaming goes tile to tile through open walls, a noisy player far off is not heard,
