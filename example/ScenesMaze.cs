@@ -13,6 +13,7 @@ public static partial class Scenes
 		RegisterResources();
 		Make.EveryplayListenerIfMissing();
 		Make.Curves();
+		new GameObject("UniBillWrapper").AddComponent<UniBillWrapper>();
 		Camera uiCamera = Make.UICamera("Untagged");
 		Material wallMat = Make.Material(Color.gray);
 
@@ -25,6 +26,7 @@ public static partial class Scenes
 		flashlightBar._width = 0.2f;
 		flashlightBar.color0 = Color.gray;
 		flashlightBar.color1 = Color.gray;
+		flashlightBar._changeColor = true;
 		UIButton pauseButton = Make.Button("pauseButton", hud, new Vector3(4.3f, 2.8f, 0f));
 		UIButton openButton = PlacedButton("openButton", hud, uiCamera, 0.9f, 0.55f);
 		UIButton paintButton = PlacedButton("paintButton", hud, uiCamera, 0.9f, 0.42f);
@@ -334,8 +336,9 @@ public static partial class Scenes
 
 	/// <summary>
 	/// A room door across the corridor on the tile's local +x edge, hinged at its -z end; opening
-	/// swings it 90 degrees into this tile ("in") or the next one ("out"). The frame's posts carry
-	/// the "Door_Room_Frame" tag of the root.
+	/// swings it 90 degrees into this tile ("in") or the next one ("out"). The frame's posts, and
+	/// its lintel that closes the space above the leaf up to 4 where bugs walk on the ceiling,
+	/// carry the "Door_Room_Frame" tag of the root.
 	/// </summary>
 	static GameObject RoomDoor()
 	{
@@ -346,6 +349,7 @@ public static partial class Scenes
 		// The frame's two posts, half in the side walls.
 		Make.Box(root, new Vector3(3f, 1.5f, -2.5f), new Vector3(0.4f, 3f, 0.3f));
 		Make.Box(root, new Vector3(3f, 1.5f, 2.5f), new Vector3(0.4f, 3f, 0.3f));
+		Make.Box(root, new Vector3(3f, 3.5f, 0f), new Vector3(0.4f, 1f, 5.3f));
 		GameObject door = Make.Obj("door", root, new Vector3(3f, 0f, -2.5f));
 		door.tag = "Door_Room";
 		Make.Mesh(door);

@@ -159,4 +159,28 @@ public class BugTests
 		Driver.Wait(9.5f);
 		Assert.Equal(Enemy.EnemyState.FOLLOW, enemy.state);
 	}
+
+	// Job 14: a bug on the ceiling meets a closed room door's frame, drops to the floor and opens it.
+	[Fact]
+	public void CeilingBugDropsAtAClosedRoomDoorAndOpensIt()
+	{
+		MazeBuilder.bugMode = true;
+		Play.Begin("Maze", 7);
+		MazeBuilder m = MazeBuilder.instance;
+		m.enemyScript.enabled = false;
+		Bug[] b = Pack(m);
+		Driver.Step();
+		foreach(Bug follower in b.Skip(1))
+			follower.isMoving = false;
+		Door_Room_Script room = (Door_Room_Script)Object.FindObjectOfType(typeof(Door_Room_Script));
+		Vector3 across = EnemyTests.AcrossDoor(m, room);
+		b[0].transform.position = new Vector3(across.x, 3.75f, across.z);
+		b[0].state = Bug.BugState.WAYPOINT;
+		b[0].GetPathToPlayer();
+		for(int i = 0; i < 300 && !room.isOpen; i++)
+			Driver.Step();
+		Assert.True(room.isOpen);
+		Assert.Equal(0f, b[0].transform.position.y);
+		Play.NoErrors();
+	}
 }

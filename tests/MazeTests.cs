@@ -315,6 +315,10 @@ public class MazeTests
 		Driver.Wait(4f);
 
 		Driver.KeyEscape();
+		Driver.Tap("optionsButton");
+		Driver.Tap("optionsScreen/restoreButton");
+		Assert.Contains("restoreTransactions", Unibiller.Calls);
+		Driver.Tap("optionsScreen/backButton");
 		Driver.Tap("surrenderButton");
 		Assert.Equal("LoadingScene", EngineHost.CurrentScene);
 		Assert.InRange(PlayerPrefs.GetInt("TimeInMaze", -1), 5, 6);

@@ -73,7 +73,7 @@ public class PlayerTests
 		c.flashlightEnergie = 22f;
 		Tick(c);
 		Assert.Equal(20f, Tick(c));
-		Assert.Equal(new Color(0.5f, 0f, 0f), c.flashlightBar.color0);
+		Assert.Equal(new Color(0.5f, 0f, 0f), c.flashlightBar.GetComponent<MeshRenderer>().material.color);
 		bool[] lit = new bool[20];
 		for(int i = 0; i < lit.Length; i++)
 		{
@@ -98,7 +98,7 @@ public class PlayerTests
 		Assert.Equal(25f, Tick(c));
 		Assert.True(c.flashlightButton.controlIsEnabled);
 		Assert.Equal("Off", c.flashlightButton.StateName);
-		Assert.Equal(Color.gray, c.flashlightBar.color0);
+		Assert.Equal(Color.gray, c.flashlightBar.GetComponent<MeshRenderer>().material.color);
 		Driver.Tap("flashlightButton");
 		Assert.True(c.flashlightOn);
 	}
