@@ -421,10 +421,10 @@ public class CharacterScript : PausableBehaviour
 
         if (on)
         {
-            elapsedTime_flashlightOff = 0;
             droneSource.Stop();
             droneSource.volume = 0;
             Shock_PlayShockEffectAtFlashlightOn();
+            elapsedTime_flashlightOff = 0;
             if (!usePixelLights)
             {
                 flashlightCookie.enabled = true;

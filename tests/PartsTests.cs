@@ -9,7 +9,7 @@ using Xunit;
 /// </summary>
 public class PartsTests
 {
-	static T Field<T>(object o, string name)
+	internal static T Field<T>(object o, string name)
 	{
 		return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 	}

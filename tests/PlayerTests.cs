@@ -514,6 +514,34 @@ public class PlayerTests
 		Play.NoErrors();
 	}
 
+	// Job 17: the light switched on after at least 2 s of darkness scares one time in five.
+	[Fact]
+	public void LightOnAfterTwoSecondsOfDarknessSometimesScares()
+	{
+		MazeBuilder m = MazeTests.Build();
+		CharacterScript c = m.characterScript;
+		m.enemyScript.enabled = false;
+		Driver.Step();
+		System.Func<float, int, int> scares = (dark, tries) =>
+		{
+			int n = 0;
+			for(int i = 0; i < tries; i++)
+			{
+				c.elapsedTimeSinceLastShockEffect = 0f;
+				Driver.Tap("flashlightButton");
+				Driver.Wait(dark);
+				Driver.Tap("flashlightButton");
+				if(PartsTests.Field<GameObject>(c, "currentShockEffect") != null)
+					n++;
+				for(int f = 0; f < 600 && PartsTests.Field<GameObject>(c, "currentShockEffect") != null; f++)
+					Driver.Step();
+			}
+			return n;
+		};
+		Assert.InRange(scares(3f, 50), 1, 24);
+		Assert.Equal(0, scares(1f, 20));
+	}
+
 	// Job 18: Walk-out
 	[Fact]
 	public void Job18_WalkingIntoTheEndFadesOutToTheWinScreen()
