@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Console host: starts at StartScene and reads commands, one a line, from standard input:
 /// wait SECONDS, tap NAME, slide NAME VALUE, stick left|right X Y, stick left|right off,
-/// key escape, state, quit. It ends at the end of input or when the game quits.
+/// key escape, notify background|active|banner|bannerbottom, state, quit. It ends at the end of input or when the game quits.
 /// </summary>
 public static class Program
 {
@@ -52,11 +52,41 @@ public static class Program
 				Driver.KeyEscape();
 			Console.WriteLine("key " + words[1]);
 			break;
+		case "notify":
+			Notify(words[1]);
+			Driver.Step();
+			break;
 		case "state":
 			Console.WriteLine(Driver.State());
 			break;
 		default:
 			Console.WriteLine("unknown command: " + words[0]);
+			break;
+		}
+	}
+
+	/// <summary>
+	/// What the device calls: the app going to the background and coming back, and the ad service
+	/// when a banner ad has arrived.
+	/// </summary>
+	static void Notify(string what)
+	{
+		switch(what)
+		{
+		case "background":
+			GameManager.ApplicationDidEnterBackground();
+			break;
+		case "active":
+			GameManager.ApplicationDidBecameActive();
+			break;
+		case "banner":
+			GameManager.BannerAdReceived();
+			break;
+		case "bannerbottom":
+			GameManager.BannerBottomAdReceived();
+			break;
+		default:
+			Console.WriteLine("unknown notification: " + what);
 			break;
 		}
 	}

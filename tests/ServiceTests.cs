@@ -120,14 +120,17 @@ public class ServiceTests
 		Play.NoErrors();
 	}
 
+	// Job 26: a recording started under a forced pause ends paused with the scanlines off, once the
+	// service reports the start a frame later.
 	[Fact]
 	public void Recording_ForcedPauseAfterBackground_AndControlsWaitForReady()
 	{
-		Play.Begin();
+		MazeBuilder m = MazeTests.Build();
 		Driver.Step();
 		EveryplayListener listener = EveryplayListener.instance;
 		GameManager.forcePause = false;
 		EveryplayListener.StartRecording();
+		Driver.Step();
 		GameManager.ApplicationDidEnterBackground();
 		Assert.False(GameManager.forcePause);
 		EveryplayListener.PauseRecording();
@@ -135,10 +138,12 @@ public class ServiceTests
 		Assert.True(GameManager.forcePause);
 		EveryplayListener.StopRecording();
 
-		// The next recording starts paused and clears the request.
-		EveryplayListener.StartRecording();
+		// The next recording, from the record button, starts paused and clears the request.
+		Driver.Tap("recButton");
+		Driver.Step();
 		Assert.True(Everyplay.SharedInstance.IsPaused());
 		Assert.True(listener.recordingPaused);
+		Assert.False(m.characterScript.scanlinesEffect.enabled);
 		Assert.False(GameManager.forcePause);
 		EveryplayListener.StopRecording();
 

@@ -1,7 +1,8 @@
 // Stand-in for the Everyplay screen recording service: it keeps the recording and paused state,
-// raises RecordingStarted and RecordingStopped, and records every call in Calls. Nothing is
-// recorded or shown.
+// raises RecordingStarted (on the next frame, as the service calls back later) and
+// RecordingStopped, and records every call in Calls. Nothing is recorded or shown.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,6 +20,9 @@ public class Everyplay
 		add { value(true); }
 		remove { }
 	}
+
+	// Runs the callback a frame later; kept across scene loads.
+	static MonoBehaviour caller;
 
 	bool recording;
 	bool paused;
@@ -43,6 +47,18 @@ public class Everyplay
 		Record("StartRecording");
 		SharedInstance.recording = true;
 		SharedInstance.paused = false;
+		if(caller == null)
+		{
+			GameObject go = new GameObject("Everyplay");
+			UnityEngine.Object.DontDestroyOnLoad(go);
+			caller = go.AddComponent<EveryplayCaller>();
+		}
+		caller.StartCoroutine(RaiseRecordingStarted());
+	}
+
+	static IEnumerator RaiseRecordingStarted()
+	{
+		yield return null;
 		if(RecordingStarted != null)
 			RecordingStarted();
 	}
@@ -89,4 +105,8 @@ public class Everyplay
 		Calls.Add(call);
 		Debug.Log("Everyplay: " + call);
 	}
+}
+
+internal class EveryplayCaller : MonoBehaviour
+{
 }
