@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Console host: starts at StartScene and reads commands, one a line, from standard input:
 /// wait SECONDS, tap NAME, slide NAME VALUE, stick left|right X Y, stick left|right off,
-/// key escape, notify background|active|banner|bannerbottom, state, quit. It ends at the end of input or when the game quits.
+/// key escape, notify background|active|banner|bannerbottom, state, quit. It ends at the end of
+/// input or when the game quits.
 /// </summary>
 public static class Program
 {
