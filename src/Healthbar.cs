@@ -16,6 +16,7 @@ public class Healthbar : MonoBehaviour
     private Mesh mesh;
     public Material _material;
     private Material _oldMaterial;
+    private Material _materialCopy;
     private bool _oldChangeColor;
     private Color _oldColor0;
     private Color _oldColor1;
@@ -44,7 +45,7 @@ public class Healthbar : MonoBehaviour
         }
         set
         {
-            _oldColor0 = value;
+            color0 = value;
             CheckForUpdate();
         }
     }
@@ -57,7 +58,7 @@ public class Healthbar : MonoBehaviour
         }
         set
         {
-            _oldColor1 = value;
+            color1 = value;
             CheckForUpdate();
         }
     }
@@ -300,6 +301,10 @@ public class Healthbar : MonoBehaviour
             _renderer.material = _material;
             if (_changeColor)
             {
+                // Reading .material after the assignment makes a new copy, so the last build's
+                // copy is destroyed first.
+                UnityEngine.Object.Destroy(_materialCopy);
+                _materialCopy = _renderer.material;
                 // Materials whose shader has no _Color property are left untinted.
                 if (_renderer.material.HasProperty("_Color"))
                 {

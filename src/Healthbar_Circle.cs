@@ -15,6 +15,7 @@ public class Healthbar_Circle : MonoBehaviour
     private Mesh mesh;
     public Material _material;
     private Material _oldMaterial;
+    private Material _materialCopy;
     private bool _oldChangeColor;
     private Color _oldColor0;
     private Color _oldColor1;
@@ -62,7 +63,7 @@ public class Healthbar_Circle : MonoBehaviour
         }
         set
         {
-            _oldColor0 = value;
+            color0 = value;
             CheckForUpdate();
         }
     }
@@ -75,7 +76,7 @@ public class Healthbar_Circle : MonoBehaviour
         }
         set
         {
-            _oldColor1 = value;
+            color1 = value;
             CheckForUpdate();
         }
     }
@@ -387,7 +388,7 @@ public class Healthbar_Circle : MonoBehaviour
         {
 
             //Calculate the angle
-            float ang = (uv_level * ((1 / (uvs.Length / 2f)) * newCount))*_textureTiles;
+            float ang = (uv_level * ((1f / finsegments) * newCount))*_textureTiles;
 
             uvs[i] = new Vector2(ang, 0); //The x correlates to the angle fro 0 - 1
             uvs[i + 1] = new Vector2(ang, 1);//The x correlates to the angle fro 0 - 1
@@ -431,6 +432,10 @@ public class Healthbar_Circle : MonoBehaviour
             _renderer.material = _material;
             if (_changeColor)
             {
+                // Reading .material after the assignment makes a new copy, so the last build's
+                // copy is destroyed first.
+                UnityEngine.Object.Destroy(_materialCopy);
+                _materialCopy = _renderer.material;
                 if (_renderer.material.HasProperty("_Color"))
                 {
                     // Tints from color0 at level 0 to color1 at level 100. The shader must have a

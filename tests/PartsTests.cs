@@ -66,6 +66,14 @@ public class PartsTests
 		bar.Level = 25f;
 		Assert.Equal(1f, MeshOf(bar).vertices[2].x);
 		Assert.Equal(Color.Lerp(Color.green, Color.red, 0.25f), bar.GetComponent<MeshRenderer>().material.color);
+		// New tint colours through the properties; each rebuild's copy of the material replaces
+		// the last one.
+		Material tinted = bar.GetComponent<MeshRenderer>().material;
+		bar.Color0 = Color.gray;
+		bar.Color1 = Color.black;
+		Assert.Equal(Color.Lerp(Color.gray, Color.black, 0.25f), bar.GetComponent<MeshRenderer>().material.color);
+		Driver.Step();
+		Assert.True(tinted == null);
 		Assert.Equal(1f, MeshOf(bar).uv[2].x);
 		bar.KeepUVs = false;
 		Assert.Equal(0.25f, MeshOf(bar).uv[3].x);
@@ -100,6 +108,15 @@ public class PartsTests
 		Assert.Equal(1, ring.Segments);
 		ring.MaxDegrees = 400f;
 		Assert.Equal(360f, ring.MaxDegrees);
+
+		ring.ChangeColor = true;
+		Material tinted = ring.GetComponent<MeshRenderer>().material;
+		ring.Color0 = Color.gray;
+		ring.Color1 = Color.black;
+		ring.Level = 50f;
+		Assert.Equal(Color.Lerp(Color.gray, Color.black, 0.5f), ring.GetComponent<MeshRenderer>().material.color);
+		Driver.Step();
+		Assert.True(tinted == null);
 	}
 
 	// Job 32: Small parts in the maze on a 4:3 screen: the buttons placed at fractions of the view,
@@ -196,9 +213,9 @@ public class PartsTests
 			Assert.InRange(wobble.xPos, 0.2f - 0.5f, 0.2f + 0.5f);
 			Assert.InRange(wobble.yPos, -0.2f - 0.5f, -0.2f + 0.5f);
 		}
-		// Update moves the light to the values of the frame before or this one, at z 0.
+		// Update moves the light to the values of the frame before or this one, at its own z.
 		Assert.Contains(light.transform.localPosition.x, xs.Skip(88));
-		Assert.Equal(0f, light.transform.localPosition.z);
+		Assert.Equal(1f, light.transform.localPosition.z);
 		// Tweens last at most 1 s: the last second still moves, so later tweens followed.
 		Assert.True(xs.Skip(60).Distinct().Count() > 20);
 		Assert.True(xs.Take(30).Distinct().Count() > 20);

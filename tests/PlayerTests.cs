@@ -501,9 +501,9 @@ public class PlayerTests
 		Renderer wall = m.mazeObjects[12, 12].Single(o => o.name.StartsWith("Tile_")).GetComponentsInChildren<Renderer>(true).First(r => r.tag == "Wall");
 		c.Shock_PlayBloodyWallsEffect();
 		Driver.Step();
-		Assert.Equal(bloody.bloodMat, wall.material);
+		Assert.Equal(bloody.bloodMat, wall.sharedMaterial);
 		Assert.InRange(WaitGone<ShockBloodyWalls>(), 11f, 12f);
-		Assert.Equal(bloody.standartMat, wall.material);
+		Assert.Equal(bloody.standartMat, wall.sharedMaterial);
 		AssertEnemyTeleported(m);
 		Assert.DoesNotContain(Effects(), e => !(e is ShockNoiseEffect));
 

@@ -101,6 +101,7 @@ namespace UnityEngine
 	{
 		[SerializeField] private bool m_Enabled = true;
 		[SerializeField] private Material m_Material;
+		private bool m_Instanced;
 
 		public bool enabled
 		{
@@ -108,23 +109,27 @@ namespace UnityEngine
 			set { m_Enabled = value; }
 		}
 
+		/// <summary>
+		/// The first read after an assignment gives this renderer its own copy of the material.
+		/// </summary>
 		public Material material
 		{
 			get
 			{
-				if (m_Material == null)
+				if (!m_Instanced)
 				{
-					m_Material = new Material((Shader)null);
+					m_Material = m_Material == null ? new Material((Shader)null) : new Material(m_Material);
+					m_Instanced = true;
 				}
 				return m_Material;
 			}
-			set { m_Material = value; }
+			set { m_Material = value; m_Instanced = false; }
 		}
 
 		public Material sharedMaterial
 		{
-			get { return material; }
-			set { m_Material = value; }
+			get { return m_Material; }
+			set { m_Material = value; m_Instanced = false; }
 		}
 	}
 
@@ -224,6 +229,12 @@ namespace UnityEngine
 		{
 			this.shader = shader;
 			m_Colors["_Color"] = Color.white;
+		}
+
+		public Material(Material source)
+		{
+			shader = source.shader;
+			m_Colors = new Dictionary<string, Color>(source.m_Colors);
 		}
 
 		public Color color
