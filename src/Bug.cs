@@ -889,7 +889,10 @@ public class Bug : PausableBehaviour
 	public IEnumerator Hit()
 	{
 		if(isAttacking)
+		{
 			StopCoroutine("Attack");
+			isAttacking = false;
+		}
 		if(isScreamer && isScreaming)
 		{
 			StopCoroutine("Scream");

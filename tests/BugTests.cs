@@ -132,7 +132,14 @@ public class BugTests
 		InFront(m, b[3], 1.5f);
 		Driver.Wait(1f);
 		Assert.Equal(93f, c.lifepoints);
+		// The bat cuts a bite short; the bug bites again after the hit.
+		while(!b[3].isAttacking)
+			Driver.Step();
+		b[3].HitBug(10f);
+		Driver.Wait(1.2f);
+		Assert.Equal(86f, c.lifepoints);
 		b[3].isMoving = false;
+		InFront(m, b[3], 3f);
 
 		// Acid from a bug on the ceiling ahead.
 		InFront(m, b[2], 3f);
@@ -140,7 +147,7 @@ public class BugTests
 		b[2].isMoving = false;
 		b[2].StartCoroutine("Shoot");
 		Driver.Wait(2f);
-		Assert.Equal(88f, c.lifepoints);
+		Assert.Equal(81f, c.lifepoints);
 		AcidShoot acid = (AcidShoot)Object.FindObjectOfType(typeof(AcidShoot));
 		Assert.False(acid.GetComponent<ParticleSystem>().enableEmission);
 
