@@ -62,7 +62,7 @@ public class MazeGenerator
 		// pick a random tile to start
 		currentTile = FindRandomTile();
 		currentTile.visited = true;
-		visitedTiles++;
+		visitedTiles = 1;
 		
 		// visitedTiles counts one per step, so with no dead ends a 4x3 maze takes 11 steps after
 		// the start tile; the loop also ends when backtracking reaches the start with nothing left
@@ -126,7 +126,7 @@ public class MazeGenerator
 		// pick a random tile to start
 		currentTile = FindRandomTile();
  		currentTile.visited = true;
-		visitedTiles++;
+		visitedTiles = 1;
 		
 		while (visitedTiles < totalTiles) 
 		{

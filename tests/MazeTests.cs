@@ -67,10 +67,12 @@ public class MazeTests
 	[Fact]
 	public void Job3_GeneratedMazeIsConnectedSymmetricAndCounted()
 	{
+		// One generator for every maze, as for the next level.
+		MazeGenerator generator = new MazeGenerator();
 		for(int seed = 0; seed < 5; seed++)
 		{
 			UnityEngine.Random.InitState(seed);
-			MazeTileInfo[,] maze = new MazeGenerator().GenerateMaze(25, 25, 30);
+			MazeTileInfo[,] maze = generator.GenerateMaze(25, 25, 30);
 			int openSides = 0;
 			foreach(MazeTileInfo t in maze)
 			{
