@@ -31,6 +31,8 @@ public class FlashlightMovement : MonoBehaviour
     {
         _transform = transform;
         originalPosition = _transform.localPosition;
+        _xPos = originalPosition.x;
+        _yPos = originalPosition.y;
     }
 
     void Start()
@@ -43,8 +45,7 @@ public class FlashlightMovement : MonoBehaviour
 
     void Update()
     {
-        // Z is always forced to 0, whatever the starting Z was.
-        _transform.localPosition = new Vector3(xPos, yPos, 0f);
+        _transform.localPosition = new Vector3(xPos, yPos, originalPosition.z);
     }
 
     void DoXTween()

@@ -682,9 +682,7 @@ public class MazeBuilder : MonoBehaviour
 
 					doors.Add (most.GetComponent<Door>());
 				}
-				// The north edge reads the X positions picked for the south edge, so each north
-				// exit sits in the same column as a south exit.
-				if (y == maze.GetUpperBound (1) && doorPositsionsX1.Contains (x)) {
+				if (y == maze.GetUpperBound (1) && doorPositsionsX2.Contains (x)) {
 					GameObject most = (GameObject)Instantiate (door_n, new Vector3 (x * tileSize + tileSize / 2.0f, 0, y * tileSize + tileSize / 2.0f), Quaternion.identity);
 					most.transform.parent = this.transform;
 					Helper.DeactivateRenderer<MeshRenderer>(most, false);

@@ -68,7 +68,7 @@ public class ShockNoiseEffect : MonoBehaviour {
 		if (elapsedTime >= effectTime)
 		{
 			MazeBuilder.instance.enemyScript.TeleportEnemyToPlayer(50);
-			Destroy(cam.gameObject.GetComponent<NoiseEffect>());
+			Destroy(noise);
 			Destroy(gameObject);
 		}
 		

@@ -271,13 +271,13 @@ public class SoundManager : MonoBehaviour
 
             }
             }
-            else if (fadeOutSoundTimer <= 0)
+            else if (fadeOutSoundTimer <= 0 && CheckSpecialSourceForClip(clip) != -1)
             {
                 fadeOutSoundTimer = fadeTime;
 
-                // Volume drop per second so the first special source reaches zero in fadeTime,
+                // Volume drop per second so the clip's special source reaches zero in fadeTime,
                 // e.g. volume 0.8 over 2 s gives 0.4 per second.
-                fadeOutSoundVolumeModifikator = ((AudioSource)specialSource[0]).volume / fadeTime;
+                fadeOutSoundVolumeModifikator = ((AudioSource)specialSource[CheckSpecialSourceForClip(clip)]).volume / fadeTime;
             }
         
     }
