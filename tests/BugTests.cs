@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 14: bug mode. The pack of five bugs, the bat, the bugs' bite, acid and scream, and who
+/// Bug mode. The pack of five bugs, the bat, the bugs' bite, acid and scream, and who
 /// leads when a leader dies.
 /// </summary>
 public class BugTests
@@ -23,9 +23,9 @@ public class BugTests
 		bug.transform.position = new Vector3(cam.position.x, 0f, cam.position.z) + f * d;
 	}
 
-	// Job 14: Bug mode
+	// Bug mode
 	[Fact]
-	public void Job14_PackFollowsItsLeaderAndTheBatKillsABug()
+	public void PackFollowsItsLeaderAndTheBatKillsABug()
 	{
 		MazeBuilder m = Play.ToMaze(bugMode: true);
 		Bug[] bugs = Pack(m);
@@ -73,7 +73,7 @@ public class BugTests
 		Play.NoErrors();
 	}
 
-	// Job 14: a dead leader's first follower leads the rest; the screamer role moves on; a leader
+	// A dead leader's first follower leads the rest; the screamer role moves on; a leader
 	// dying alone brings a new pack.
 	[Fact]
 	public void LeadershipAndTheScreamerPassOnWhenBugsDie()
@@ -111,7 +111,7 @@ public class BugTests
 		Assert.Equal(5, PlayerPrefs.GetInt("kb", 0));
 	}
 
-	// Job 14: the bite lands halfway through within 2.5; acid hits for 5; a scream sends the enemy.
+	// The bite lands halfway through within 2.5; acid hits for 5; a scream sends the enemy.
 	[Fact]
 	public void BugsBiteSpitAcidAndScreamForTheEnemy()
 	{
@@ -167,7 +167,7 @@ public class BugTests
 		Assert.Equal(Enemy.EnemyState.FOLLOW, enemy.state);
 	}
 
-	// Job 14: a bug on the ceiling meets a closed room door's frame, drops to the floor and opens it.
+	// A bug on the ceiling meets a closed room door's frame, drops to the floor and opens it.
 	[Fact]
 	public void CeilingBugDropsAtAClosedRoomDoorAndOpensIt()
 	{

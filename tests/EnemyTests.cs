@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 11: the enemy. Sides are numbered as in MazeTests: 0 = +z, 1 = +x, 2 = -z, 3 = -x.
+/// The enemy. Sides are numbered as in MazeTests: 0 = +z, 1 = +x, 2 = -z, 3 = -x.
 /// </summary>
 public class EnemyTests
 {
@@ -93,9 +93,9 @@ public class EnemyTests
 		return moves;
 	}
 
-	// Job 11: The enemy, sent by the light switched on in an alcove, walks to the player; game lost.
+	// The enemy, sent by the light switched on in an alcove, walks to the player; game lost.
 	[Fact]
-	public void Job11_EnemySentToTheAlcoveWalksToThePlayerAndCatchesThem()
+	public void EnemySentToTheAlcoveWalksToThePlayerAndCatchesThem()
 	{
 		MazeBuilder m = MazeTests.Build();
 		Enemy e = m.enemyScript;
@@ -111,7 +111,7 @@ public class EnemyTests
 		Play.NoErrors();
 	}
 
-	// Job 11: a player hiding in an alcove with the light off is walked over, not caught.
+	// A player hiding in an alcove with the light off is walked over, not caught.
 	[Fact]
 	public void HiddenPlayerIsPassedBy()
 	{
@@ -136,7 +136,7 @@ public class EnemyTests
 		Assert.Equal(Enemy.EnemyState.RANDOM, e.state);
 	}
 
-	// Job 11: a noisy player behind a wall is heard (GOTOPLAYER, not FOLLOW); hidden, not heard.
+	// A noisy player behind a wall is heard (GOTOPLAYER, not FOLLOW); hidden, not heard.
 	[Fact]
 	public void EnemyHearsThePlayerButNotAHiddenOne()
 	{
@@ -162,7 +162,7 @@ public class EnemyTests
 		Assert.Equal(Enemy.EnemyState.RANDOM, e.state);
 	}
 
-	// Job 11: a player seen down a straight corridor is followed; out of sight, the enemy goes on
+	// A player seen down a straight corridor is followed; out of sight, the enemy goes on
 	// to the tile where it saw them, then roams again.
 	[Fact]
 	public void EnemyFollowsWhatItSeesThenGoesWhereItLastSawIt()
@@ -196,7 +196,7 @@ public class EnemyTests
 		return Next(room.info.x, room.info.y, ahead);
 	}
 
-	// Job 11: a closed room door in the way: roaming, the enemy opens it with OpenClose(false), away
+	// A closed room door in the way: roaming, the enemy opens it with OpenClose(false), away
 	// from itself; going to the player, it breaks it and walks through. A teleport while paused or
 	// after game over leaves it where it is.
 	[Fact]
@@ -235,7 +235,7 @@ public class EnemyTests
 		Play.NoErrors();
 	}
 
-	// Job 11: roaming goes tile to tile through open walls, a noisy player far off is not heard,
+	// Roaming goes tile to tile through open walls, a noisy player far off is not heard,
 	// nothing moves while paused, after a teleport it heads for the player, after game over it stops.
 	[Fact]
 	public void EnemyRoamsPausesHeadsForThePlayerAfterATeleportAndStopsAtGameOver()

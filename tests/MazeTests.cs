@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 3, 4, 5, 12 and 13: the maze, walking in it, pausing it and losing in it. Sides are
+/// The maze, walking in it, pausing it and losing in it. Sides are
 /// numbered by heading: 0 = +z (N, wallBottom), 1 = +x (E, wallRight), 2 = -z (S, wallTop),
 /// 3 = -x (W, wallLeft).
 /// </summary>
@@ -26,7 +26,7 @@ public class MazeTests
 	}
 
 	/// <summary>
-	/// The Maze scene built on its own, as issue 8 allows, in normal or bug mode.
+	/// The Maze scene built on its own in normal or bug mode.
 	/// </summary>
 	internal static MazeBuilder Build(int seed = 7, bool bugMode = false)
 	{
@@ -63,9 +63,9 @@ public class MazeTests
 		return dist;
 	}
 
-	// Job 3: Maze generation (issue 2, test 5)
+	// Maze generation
 	[Fact]
-	public void Job3_GeneratedMazeIsConnectedSymmetricAndCounted()
+	public void GeneratedMazeIsConnectedSymmetricAndCounted()
 	{
 		// One generator for every maze, as for the next level.
 		MazeGenerator generator = new MazeGenerator();
@@ -101,9 +101,9 @@ public class MazeTests
 		}
 	}
 
-	// Job 4: Maze building
+	// Maze building
 	[Fact]
-	public void Job4_MazeSceneIsBuiltAroundThePlayer()
+	public void MazeSceneIsBuiltAroundThePlayer()
 	{
 		MazeBuilder m = Build(3);
 		MazeTileInfo[,] maze = m.maze;
@@ -176,7 +176,7 @@ public class MazeTests
 		}
 	}
 
-	// Job 4 (issue 8): two exits never share an edge tile, so every maze gets doorCount of them.
+	// Two exits never share an edge tile, so every maze gets doorCount of them.
 	[Fact]
 	public void EveryMazeHasAllItsExitsAndOneTarget()
 	{
@@ -188,7 +188,7 @@ public class MazeTests
 		}
 	}
 
-	// Jobs 4 and 14: Pathfinder over the waypoint graph, and a bug's path to the player (issue 4).
+	// Pathfinder over the waypoint graph, and a bug's path to the player.
 	[Fact]
 	public void PathsAreShortestThroughOpenWalls()
 	{
@@ -221,9 +221,9 @@ public class MazeTests
 		Assert.Empty(Pathfinder.GetPath(m.waypoints[3, 4], m.waypoints[3, 4]));
 	}
 
-	// Job 5: Walking and looking, started as the console host's done-when does.
+	// Walking and looking
 	[Fact]
-	public void Job5_SticksWalkAndTurnThePlayer()
+	public void SticksWalkAndTurnThePlayer()
 	{
 		Play.Begin();
 		Driver.Wait(4f);
@@ -248,7 +248,7 @@ public class MazeTests
 		Play.NoErrors();
 	}
 
-	// Job 5: walls stop the player; the options screen's x slider sets the turn rate at once.
+	// Walls stop the player; the options screen's x slider sets the turn rate at once.
 	[Fact]
 	public void WallsStopThePlayerAndTheSliderSetsTheTurnRate()
 	{
@@ -281,9 +281,9 @@ public class MazeTests
 		Assert.InRange(Mathf.DeltaAngle(heading, m.player.transform.eulerAngles.y), 36f, 44f);
 	}
 
-	// Job 13: Pause
+	// Pause
 	[Fact]
-	public void Job13_EscapePausesContinueResumesGiveUpLeaves()
+	public void EscapePausesContinueResumesGiveUpLeaves()
 	{
 		MazeBuilder m = Build(7);
 		Driver.Wait(1f);
@@ -329,9 +329,9 @@ public class MazeTests
 		Play.NoErrors();
 	}
 
-	// Job 12: Game over and win text
+	// Game over and win text
 	[Fact]
-	public void Job12_LossStoresStatsUnlocksAchievementsThenEnds()
+	public void LossStoresStatsUnlocksAchievementsThenEnds()
 	{
 		MazeBuilder m = Build(7);
 		Driver.Wait(1f);
@@ -355,7 +355,7 @@ public class MazeTests
 		Play.NoErrors();
 	}
 
-	// Job 12: which achievements a win and a loss unlock; a win stores no loss stats.
+	// Which achievements a win and a loss unlock; a win stores no loss stats.
 	[Fact]
 	public void AchievementsFollowTheRun()
 	{

@@ -21,9 +21,9 @@ public class MenuTests
 		Assert.Equal(invisible, stick.Invisible);
 	}
 
-	// Job 1: Start screen
+	// Start screen
 	[Fact]
-	public void Job01_StartScreen_FadeInThenPlayLoadsTheMaze()
+	public void StartScreen_FadeInThenPlayLoadsTheMaze()
 	{
 		Play.Begin();
 		List<string> scenes = Scenes();
@@ -78,9 +78,9 @@ public class MenuTests
 		Assert.True(EngineHost.QuitRequested);
 	}
 
-	// Job 2: Loading
+	// Loading
 	[Fact]
-	public void Job02_Loading_LoadsTheNextLevel()
+	public void Loading_LoadsTheNextLevel()
 	{
 		GameManager.nextLevelToLoad = "EndSceneLite";
 		Play.Begin("LoadingScene");
@@ -90,9 +90,9 @@ public class MenuTests
 		Play.NoErrors();
 	}
 
-	// Job 19: End screen
+	// End screen
 	[Fact]
-	public void Job19_EndScreen_LiteTextBuyPulseAndContinue()
+	public void EndScreen_LiteTextBuyPulseAndContinue()
 	{
 		EndScreenLite.winScreen = false;
 		SWProjectSettings.storeURL_AndroidGooglePlay = "store://google";
@@ -149,9 +149,9 @@ public class MenuTests
 		Assert.Equal("0d 00h 00m 00s", SWHelper.GetFormatedTimeStringForSeconds(0, true, true, true, true));
 	}
 
-	// Job 20: Stats screen
+	// Stats screen
 	[Fact]
-	public void Job20_StatsScreen_ShowsSavedCountersAndServices()
+	public void StatsScreen_ShowsSavedCountersAndServices()
 	{
 		Play.Begin();
 		PlayerPrefs.SetInt("TimeInMaze", 3725);
@@ -179,9 +179,9 @@ public class MenuTests
 		Play.NoErrors();
 	}
 
-	// Job 21: Options screen
+	// Options screen
 	[Fact]
-	public void Job21_OptionsScreen_SlidersServicesAndBack()
+	public void OptionsScreen_SlidersServicesAndBack()
 	{
 		Play.Begin();
 		Driver.Wait(3.1f);
@@ -227,9 +227,9 @@ public class MenuTests
 		Assert.Equal(90f, GameManager.CurrentRotationSpeedY, 3);
 	}
 
-	// Job 22: Control settings
+	// Control settings
 	[Fact]
-	public void Job22_ControlSettings_ChosenLayoutIsSavedAndAppliedInTheMaze()
+	public void ControlSettings_ChosenLayoutIsSavedAndAppliedInTheMaze()
 	{
 		Play.Begin();
 		Driver.Wait(3.1f);
@@ -281,9 +281,9 @@ public class MenuTests
 		Play.NoErrors();
 	}
 
-	// Job 23: Info screen
+	// Info screen
 	[Fact]
-	public void Job23_InfoScreen_OpensAndGoesBack()
+	public void InfoScreen_OpensAndGoesBack()
 	{
 		Play.Begin();
 		Driver.Wait(3.1f);
@@ -296,9 +296,9 @@ public class MenuTests
 		Play.NoErrors();
 	}
 
-	// Job 24: Rating prompt
+	// Rating prompt
 	[Fact]
-	public void Job24_RatingPrompt_AfterTwoPlaysRateOpensTheStore()
+	public void RatingPrompt_AfterTwoPlaysRateOpensTheStore()
 	{
 		SWProjectSettings.storeURL_AndroidGooglePlay = "store://google";
 		Play.Begin();

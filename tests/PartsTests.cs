@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 31 and 32: the bar meshes and the small parts. Parts that no scene holds are put on new
+/// The bar meshes and the small parts. Parts that no scene holds are put on new
 /// objects after Play.Begin, where AddComponent wakes them at once and Start runs on the next frame.
 /// </summary>
 public class PartsTests
@@ -29,9 +29,9 @@ public class PartsTests
 		}
 	}
 
-	// Job 31: Bar meshes
+	// Bar meshes
 	[Fact]
-	public void Job31_FlashlightBarShrinksWithTheEnergy()
+	public void FlashlightBarShrinksWithTheEnergy()
 	{
 		MazeBuilder m = Play.ToMaze();
 		CharacterScript c = m.characterScript;
@@ -45,7 +45,7 @@ public class PartsTests
 		Play.NoErrors();
 	}
 
-	// Job 31: the level is clamped to 0..100, the tint follows it, uvs are kept or cut.
+	// The level is clamped to 0..100, the tint follows it, uvs are kept or cut.
 	[Fact]
 	public void HealthbarClampsItsLevelAndTints()
 	{
@@ -79,7 +79,7 @@ public class PartsTests
 		Assert.Equal(0.25f, MeshOf(bar).uv[3].x);
 	}
 
-	// Job 31: the ring's vertex pairs sweep _maxDegrees * level / 100; segments shrink with the
+	// The ring's vertex pairs sweep _maxDegrees * level / 100; segments shrink with the
 	// level unless kept.
 	[Fact]
 	public void HealthbarCircleSweepsItsRing()
@@ -119,11 +119,11 @@ public class PartsTests
 		Assert.True(tinted == null);
 	}
 
-	// Job 32: Small parts in the maze on a 4:3 screen: the buttons placed at fractions of the view,
+	// Small parts in the maze on a 4:3 screen: the buttons placed at fractions of the view,
 	// the curves the controller walks and turns by, and the blood of a bat hit that goes after
 	// 2 s of unpaused play.
 	[Fact]
-	public void Job32_PlacedButtonsCurvesAndTimedBlood()
+	public void PlacedButtonsCurvesAndTimedBlood()
 	{
 		Play.Begin();
 		Screen.width = 1024;
@@ -160,7 +160,7 @@ public class PartsTests
 		Play.NoErrors();
 	}
 
-	// Job 32: placement from the main camera or a given one, the frame counter, and timed
+	// Placement from the main camera or a given one, the frame counter, and timed
 	// destruction of an object or of one component.
 	[Fact]
 	public void PlacementCounterAndTimedDestruction()
@@ -197,7 +197,7 @@ public class PartsTests
 		Assert.True(holder != null);
 	}
 
-	// Job 32: the flashlight wobble runs on tweens, one after another, until it is destroyed.
+	// The flashlight wobble runs on tweens, one after another, until it is destroyed.
 	[Fact]
 	public void FlashlightWobblesUntilDestroyed()
 	{
@@ -228,7 +228,7 @@ public class PartsTests
 		Assert.Equal(y, wobble.yPos);
 	}
 
-	// Job 32: the web link opens only when online and copies its URL only from a web link with
+	// The web link opens only when online and copies its URL only from a web link with
 	// Settings; the action button sets the ray unless disabled.
 	[Fact]
 	public void WebLinkAndActionButtons()

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 6 to 10 and 15 to 18: what the player does and meets in the maze, and the walk-out.
+/// What the player does and meets in the maze, and the walk-out.
 /// </summary>
 public class PlayerTests
 {
@@ -37,9 +37,9 @@ public class PlayerTests
 		return c.flashlightEnergie;
 	}
 
-	// Job 6: Flashlight
+	// Flashlight
 	[Fact]
-	public void Job6_FlashlightDrainsSwitchesOffAndChargesInTheDark()
+	public void FlashlightDrainsSwitchesOffAndChargesInTheDark()
 	{
 		MazeBuilder m = MazeTests.Build();
 		CharacterScript c = m.characterScript;
@@ -63,7 +63,7 @@ public class PlayerTests
 		Play.NoErrors();
 	}
 
-	// Job 6: flicker under 20, forced off and locked at 0, unlocked above 20.
+	// Flicker under 20, forced off and locked at 0, unlocked above 20.
 	[Fact]
 	public void FlashlightFlickersLocksAtZeroAndUnlocksAbove20()
 	{
@@ -103,9 +103,9 @@ public class PlayerTests
 		Assert.True(c.flashlightOn);
 	}
 
-	// Job 7: Paint marks
+	// Paint marks
 	[Fact]
-	public void Job7_PaintMarksTheWallInFrontUntilTheCountRunsOut()
+	public void PaintMarksTheWallInFrontUntilTheCountRunsOut()
 	{
 		MazeBuilder m = MazeTests.Build();
 		CharacterScript c = m.characterScript;
@@ -151,9 +151,9 @@ public class PlayerTests
 		Driver.Tap("openButton");
 	}
 
-	// Job 8: Exit doors
+	// Exit doors
 	[Fact]
-	public void Job8_TheTargetDoorCountsTheWinAndLoadsTheWalkOut()
+	public void TheTargetDoorCountsTheWinAndLoadsTheWalkOut()
 	{
 		MazeBuilder m = MazeTests.Build();
 		Driver.Wait(1f);
@@ -172,7 +172,7 @@ public class PlayerTests
 		Play.NoErrors();
 	}
 
-	// Job 8: a wrong door sends the player back to the start and counts no win.
+	// A wrong door sends the player back to the start and counts no win.
 	[Fact]
 	public void WrongDoorPutsThePlayerBackAtTheStart()
 	{
@@ -194,9 +194,9 @@ public class PlayerTests
 		Assert.Empty(GameCenterManager.Calls);
 	}
 
-	// Job 9: Room doors
+	// Room doors
 	[Fact]
-	public void Job9_OpenButtonSwingsARoomDoorOpenAndShut()
+	public void OpenButtonSwingsARoomDoorOpenAndShut()
 	{
 		MazeBuilder m = MazeTests.Build();
 		Door_Room_Script room = ((Door_Room_Script[])Object.FindObjectsOfType(typeof(Door_Room_Script)))[0];
@@ -216,7 +216,7 @@ public class PlayerTests
 		Play.NoErrors();
 	}
 
-	// Job 9: swing side by the opener's tile, which closes count, punch and destroy.
+	// Swing side by the opener's tile, which closes count, punch and destroy.
 	[Fact]
 	public void RoomDoorRules()
 	{
@@ -257,9 +257,9 @@ public class PlayerTests
 		Assert.Null(room.GetComponent<AudioSource>().clip);
 	}
 
-	// Job 10: Health
+	// Health
 	[Fact]
-	public void Job10_HitsHurtHealthComesBackAfterAPauseAndZeroEndsTheGame()
+	public void HitsHurtHealthComesBackAfterAPauseAndZeroEndsTheGame()
 	{
 		MazeBuilder m = MazeTests.Build();
 		CharacterScript c = m.characterScript;
@@ -283,7 +283,7 @@ public class PlayerTests
 		Play.NoErrors();
 	}
 
-	// Job 10: the blood overlays follow health, and health stops at 100.
+	// The blood overlays follow health, and health stops at 100.
 	[Fact]
 	public void BloodOverlaysFollowHealth()
 	{
@@ -310,9 +310,9 @@ public class PlayerTests
 		return triggers.Any(t => t != null);
 	}
 
-	// Job 15: Traps
+	// Traps
 	[Fact]
-	public void Job15_WalkingIntoATrapFacingItSpringsIt()
+	public void WalkingIntoATrapFacingItSpringsIt()
 	{
 		MazeBuilder m = MazeTests.Build();
 		Grid grid = ((Grid[])Object.FindObjectsOfType(typeof(Grid))).First(g => m.GetPositionInMaze(g.transform.position) != new Vector2(12.5f, 12.5f));
@@ -343,7 +343,7 @@ public class PlayerTests
 		Play.NoErrors();
 	}
 
-	// Job 15: walled sides lose their triggers, for chains, grids and swords.
+	// Walled sides lose their triggers, for chains, grids and swords.
 	[Fact]
 	public void TrapsKeepTriggersOnlyOnOpenSides()
 	{
@@ -372,9 +372,9 @@ public class PlayerTests
 		return side >= 0 && !MazeTests.Wall(m.maze[ax, ay], side);
 	}
 
-	// Job 16: Rats
+	// Rats
 	[Fact]
-	public void Job16_RatsRunAndTurnAwayFromWalls()
+	public void RatsRunAndTurnAwayFromWalls()
 	{
 		MazeBuilder m = MazeTests.Build();
 		Vector3[] last = m.rats.Select(r => r.transform.position).ToArray();
@@ -439,9 +439,9 @@ public class PlayerTests
 		Assert.Equal(Enemy.EnemyState.GOTOPLAYER, m.enemyScript.state);
 	}
 
-	// Job 17: Scares
+	// Scares
 	[Fact]
-	public void Job17_AScareComesWhenItsTimeIsUpAndEnds()
+	public void AScareComesWhenItsTimeIsUpAndEnds()
 	{
 		MazeBuilder m = MazeTests.Build();
 		CharacterScript c = m.characterScript;
@@ -458,7 +458,7 @@ public class PlayerTests
 		Play.NoErrors();
 	}
 
-	// Job 17: each effect runs and ends; Blink and the heartbeat.
+	// Each effect runs and ends; Blink and the heartbeat.
 	[Fact]
 	public void EachScareRunsAndEnds()
 	{
@@ -514,7 +514,7 @@ public class PlayerTests
 		Play.NoErrors();
 	}
 
-	// Job 17: the light switched on after at least 2 s of darkness scares one time in five.
+	// The light switched on after at least 2 s of darkness scares one time in five.
 	[Fact]
 	public void LightOnAfterTwoSecondsOfDarknessSometimesScares()
 	{
@@ -542,9 +542,9 @@ public class PlayerTests
 		Assert.Equal(0, scares(1f, 20));
 	}
 
-	// Job 18: Walk-out
+	// Walk-out
 	[Fact]
-	public void Job18_WalkingIntoTheEndFadesOutToTheWinScreen()
+	public void WalkingIntoTheEndFadesOutToTheWinScreen()
 	{
 		MazeBuilder.bugMode = false;
 		EndScreenLite.doorsOpened = 3;

@@ -11,9 +11,9 @@ using Xunit;
 /// </summary>
 public class ServiceTests
 {
-	// Job 25: Sound
+	// Sound
 	[Fact]
-	public void Job25_Sound_OneManagerAcrossScenesPlaysTheMenuMusic()
+	public void Sound_OneManagerAcrossScenesPlaysTheMenuMusic()
 	{
 		Play.Begin("EndSceneLite");
 		Driver.Step();
@@ -77,9 +77,9 @@ public class ServiceTests
 		Assert.Equal(0f, SoundManager.musicVolume);
 	}
 
-	// Job 26: Recording
+	// Recording
 	[Fact]
-	public void Job26_Recording_RecButtonStartsPausesResumesAndTheEndScreenShares()
+	public void Recording_RecButtonStartsPausesResumesAndTheEndScreenShares()
 	{
 		MazeBuilder maze = Play.ToMaze();
 		EveryplayListener listener = EveryplayListener.instance;
@@ -120,7 +120,7 @@ public class ServiceTests
 		Play.NoErrors();
 	}
 
-	// Job 26: a recording started under a forced pause ends paused with the scanlines off, once the
+	// A recording started under a forced pause ends paused with the scanlines off, once the
 	// service reports the start a frame later.
 	[Fact]
 	public void Recording_ForcedPauseAfterBackground_AndControlsWaitForReady()
@@ -152,9 +152,9 @@ public class ServiceTests
 		Assert.False(Everyplay.SharedInstance.IsRecording());
 	}
 
-	// Job 27: Remove ads
+	// Remove ads
 	[Fact]
-	public void Job27_RemoveAds_TapAnswersUnpaidThenACompletedPurchaseRemovesAds()
+	public void RemoveAds_TapAnswersUnpaidThenACompletedPurchaseRemovesAds()
 	{
 		Unibiller.Calls.Clear();
 		SWWrapper.Calls.Clear();
@@ -190,9 +190,9 @@ public class ServiceTests
 		Assert.Empty(SWWrapper.Calls);
 	}
 
-	// Job 28: App notifications
+	// App notifications
 	[Fact]
-	public void Job28_AppNotifications_BannersFollowTheMazePause()
+	public void AppNotifications_BannersFollowTheMazePause()
 	{
 		StringWriter log = new StringWriter();
 		TextWriter console = Console.Out;
@@ -230,9 +230,9 @@ public class ServiceTests
 		Play.NoErrors();
 	}
 
-	// Job 29: Project settings
+	// Project settings
 	[Fact]
-	public void Job29_ProjectSettings_BlankStoreGivesTheMoreGamesUrlByStore()
+	public void ProjectSettings_BlankStoreGivesTheMoreGamesUrlByStore()
 	{
 		Play.Begin();
 		Assert.NotNull(SWProjectSettings.Instance);
@@ -269,9 +269,9 @@ public class ServiceTests
 		Assert.Equal("more://amazon", SWProjectSettings.moreGamesURL_Amazon);
 	}
 
-	// Job 30: Build data
+	// Build data
 	[Fact]
-	public void Job30_BuildData_XmlRoundTripWithoutReleaseNotes()
+	public void BuildData_XmlRoundTripWithoutReleaseNotes()
 	{
 		Build build = new Build();
 		build.xmlVersion = 2;
