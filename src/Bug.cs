@@ -311,8 +311,6 @@ public class Bug : PausableBehaviour
 
 	public void GetNextWaypoint()
 	{
-		bool doAfter = true;
-		
 		// With no path left, the bug goes back to roaming and gets a random path before taking the
 		// first waypoint.
 		if(pathArray == null || pathArray.Count == 0)
@@ -321,12 +319,9 @@ public class Bug : PausableBehaviour
 			GetPath();
 		}
 		
-		if(doAfter)
-		{
-			nextWaypoint = (Waypoint)pathArray[0];
-			pathArray.RemoveAt(0);
-			CalculateNextWaypointCoordinates();
-		}
+		nextWaypoint = (Waypoint)pathArray[0];
+		pathArray.RemoveAt(0);
+		CalculateNextWaypointCoordinates();
 	}
 
 	/// <summary>

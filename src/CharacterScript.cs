@@ -762,7 +762,7 @@ public class CharacterScript : PausableBehaviour
                 // second carries over to the next tick.
                 if (elapsedFlashlightUpdateTime >= 1)
                 {
-                    elapsedFlashlightUpdateTime = elapsedFlashlightUpdateTime -= 1;
+                    elapsedFlashlightUpdateTime -= 1;
 
                     if (flashlightOn)
                     {
@@ -1033,9 +1033,8 @@ public class CharacterScript : PausableBehaviour
 
     void cameraLookSmoothAt(Vector3 targetTransformPosition)
     {
-        Vector3 refTarget = new Vector3(targetTransformPosition.x, targetTransformPosition.y, targetTransformPosition.z);
         Vector3 refPosition = cameraTransform.position;
-        Quaternion refRotation = Quaternion.LookRotation(refTarget - refPosition);
+        Quaternion refRotation = Quaternion.LookRotation(targetTransformPosition - refPosition);
 
         // Slerp with deltaTime * 12 closes part of the gap each frame, so the turn eases in
         // instead of snapping.

@@ -191,13 +191,13 @@ public class Healthbar : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        if (!(bool)base.GetComponent<MeshRenderer>())
+        if (!GetComponent<MeshRenderer>())
         {
-            _renderer = base.gameObject.AddComponent<MeshRenderer>();
+            _renderer = gameObject.AddComponent<MeshRenderer>();
         }
-        if (!(bool)base.GetComponent<MeshFilter>())
+        if (!GetComponent<MeshFilter>())
         {
-            _filter = base.gameObject.AddComponent<MeshFilter>();
+            _filter = gameObject.AddComponent<MeshFilter>();
         }
 
         // Taking the copies before the first build keeps the first Update from rebuilding the same

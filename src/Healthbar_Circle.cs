@@ -246,13 +246,13 @@ public class Healthbar_Circle : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        if (!(bool)base.GetComponent<MeshRenderer>())
+        if (!GetComponent<MeshRenderer>())
         {
-            _renderer = base.gameObject.AddComponent<MeshRenderer>();
+            _renderer = gameObject.AddComponent<MeshRenderer>();
         }
-        if (!(bool)base.GetComponent<MeshFilter>())
+        if (!GetComponent<MeshFilter>())
         {
-            _filter = base.gameObject.AddComponent<MeshFilter>();
+            _filter = gameObject.AddComponent<MeshFilter>();
         }
 
         _oldInnerRadius = _innerRadius;
