@@ -610,7 +610,7 @@ public class MazeBuilder : MonoBehaviour
 		List<int> doorPositsionsX2 = new List<int>();
 		// With doorCount 8 this is 2 exits per maze edge. Picks are redrawn until they differ from
 		// earlier picks in the same list, so one edge never gets the same tile twice.
-		int edgesDoorCount = (int)(doorCount / 4);
+		int edgesDoorCount = doorCount / 4;
 		for (int a = 0; a < edgesDoorCount; a++) {
 			int positionY1 = 0;
 			int positionX1 = 0;
@@ -639,80 +639,80 @@ public class MazeBuilder : MonoBehaviour
 				bool spawnedObject = false;
 				mazeObjects[x, y] = new List<GameObject>();
 				if (x == 0 && doorPositsionsY1.Contains(y)) {
-					GameObject most = (GameObject)Instantiate (door_w, new Vector3 (x * tileSize + tileSize / 2.0f, 0, y * tileSize + tileSize / 2.0f), Quaternion.identity);
-					most.transform.parent = this.transform;
-					Helper.DeactivateRenderer<MeshRenderer>(most, false);
-					mazeObjects [x, y].Add (most);
+					GameObject exitDoor = (GameObject)Instantiate (door_w, new Vector3 (x * tileSize + tileSize / 2.0f, 0, y * tileSize + tileSize / 2.0f), Quaternion.identity);
+					exitDoor.transform.parent = this.transform;
+					Helper.DeactivateRenderer<MeshRenderer>(exitDoor, false);
+					mazeObjects [x, y].Add (exitDoor);
 					spawnedObject = true;
 
 					maze [x, y].hasDoor = true;
 
 					// The mesh bounds are widened to a 15-unit cube around the object, so that
 					// culling keeps the object drawn near its tile.
-					Bounds mostBounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
-					most.GetComponent<MeshFilter>().mesh.bounds = mostBounds;
+					Bounds bounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
+					exitDoor.GetComponent<MeshFilter>().mesh.bounds = bounds;
 
-					doors.Add (most.GetComponent<Door>());
+					doors.Add (exitDoor.GetComponent<Door>());
 				}
 				if (x == maze.GetUpperBound (0) && doorPositsionsY2.Contains (y)) {
-					GameObject most = (GameObject)Instantiate (door_e, new Vector3 (x * tileSize + tileSize / 2.0f, 0, y * tileSize + tileSize / 2.0f), Quaternion.identity);
-					most.transform.parent = this.transform;
-					Helper.DeactivateRenderer<MeshRenderer>(most, false);
-					mazeObjects [x, y].Add (most);
+					GameObject exitDoor = (GameObject)Instantiate (door_e, new Vector3 (x * tileSize + tileSize / 2.0f, 0, y * tileSize + tileSize / 2.0f), Quaternion.identity);
+					exitDoor.transform.parent = this.transform;
+					Helper.DeactivateRenderer<MeshRenderer>(exitDoor, false);
+					mazeObjects [x, y].Add (exitDoor);
 					spawnedObject = true;
 
 					maze [x, y].hasDoor = true;
 
-					Bounds mostBounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
-					most.GetComponent<MeshFilter>().mesh.bounds = mostBounds;
+					Bounds bounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
+					exitDoor.GetComponent<MeshFilter>().mesh.bounds = bounds;
 
-					doors.Add (most.GetComponent<Door>());
+					doors.Add (exitDoor.GetComponent<Door>());
 				}
 				if (y == 0 && doorPositsionsX1.Contains (x)) {
-					GameObject most = (GameObject)Instantiate (door_s, new Vector3 (x * tileSize + tileSize / 2.0f, 0, y * tileSize + tileSize / 2.0f), Quaternion.identity);
-					most.transform.parent = this.transform;
-					Helper.DeactivateRenderer<MeshRenderer>(most, false);
-					mazeObjects [x, y].Add (most);
+					GameObject exitDoor = (GameObject)Instantiate (door_s, new Vector3 (x * tileSize + tileSize / 2.0f, 0, y * tileSize + tileSize / 2.0f), Quaternion.identity);
+					exitDoor.transform.parent = this.transform;
+					Helper.DeactivateRenderer<MeshRenderer>(exitDoor, false);
+					mazeObjects [x, y].Add (exitDoor);
 					spawnedObject = true;
 
 					maze [x, y].hasDoor = true;
 
-					Bounds mostBounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
-					most.GetComponent<MeshFilter>().mesh.bounds = mostBounds;
+					Bounds bounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
+					exitDoor.GetComponent<MeshFilter>().mesh.bounds = bounds;
 
-					doors.Add (most.GetComponent<Door>());
+					doors.Add (exitDoor.GetComponent<Door>());
 				}
 				if (y == maze.GetUpperBound (1) && doorPositsionsX2.Contains (x)) {
-					GameObject most = (GameObject)Instantiate (door_n, new Vector3 (x * tileSize + tileSize / 2.0f, 0, y * tileSize + tileSize / 2.0f), Quaternion.identity);
-					most.transform.parent = this.transform;
-					Helper.DeactivateRenderer<MeshRenderer>(most, false);
-					mazeObjects [x, y].Add (most);
+					GameObject exitDoor = (GameObject)Instantiate (door_n, new Vector3 (x * tileSize + tileSize / 2.0f, 0, y * tileSize + tileSize / 2.0f), Quaternion.identity);
+					exitDoor.transform.parent = this.transform;
+					Helper.DeactivateRenderer<MeshRenderer>(exitDoor, false);
+					mazeObjects [x, y].Add (exitDoor);
 					spawnedObject = true;
 
 					maze [x, y].hasDoor = true;
 
-					Bounds mostBounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
-					most.GetComponent<MeshFilter>().mesh.bounds = mostBounds;
+					Bounds bounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
+					exitDoor.GetComponent<MeshFilter>().mesh.bounds = bounds;
 
-					doors.Add (most.GetComponent<Door>());
+					doors.Add (exitDoor.GetComponent<Door>());
 				}
 
 				// The prefab name lists the closed sides in the order W, N, E, S. wallBottom is
 				// written as N and wallTop as S. For example, a tile with wallLeft and wallTop
 				// looks up "Tile_WS".
-				string mostName = "Tile_";
+				string tileName = "Tile_";
 
 				if (maze [x, y].wallLeft) {
-					mostName += "W";
+					tileName += "W";
 				}
 				if (maze [x, y].wallBottom) {
-					mostName += "N";
+					tileName += "N";
 				}
 				if (maze [x, y].wallRight) {
-					mostName += "E";
+					tileName += "E";
 				}
 				if (maze [x, y].wallTop) {
-					mostName += "S";
+					tileName += "S";
 				}
 
 				// Tiles holding an exit door never get an alcove. Other tiles with at least one
@@ -720,23 +720,23 @@ public class MazeBuilder : MonoBehaviour
 				if (!spawnedObject) {
 					int randNr = UnityEngine.Random.Range(0, 100);
 					if (randNr < 20) {
-						if (mostName != "Tile_") {
+						if (tileName != "Tile_") {
 							maze[x,y].alcove = true;
-							mostName += "_Alcove";
+							tileName += "_Alcove";
 						}
 					}					
 				}
 				GameObject currentTile;
 				// If no prefab has this name, the tile gets no wall mesh. The tile stays in the
 				// maze data all the same.
-				if (tiles.TryGetValue(mostName, out currentTile)) {
+				if (tiles.TryGetValue(tileName, out currentTile)) {
 					GameObject currentWall = (GameObject)Instantiate(currentTile, new Vector3 (x * tileSize + tileSize / 2.0f, 0, y * tileSize + tileSize / 2.0f), Quaternion.identity);
 					currentWall.transform.parent = this.transform;
 					Helper.DeactivateRenderer<MeshRenderer>(currentWall, false);
 					mazeObjects[x, y].Add(currentWall);
 					
-					Bounds mostBounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
-					currentWall.GetComponent<MeshFilter>().mesh.bounds = mostBounds;
+					Bounds bounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
+					currentWall.GetComponent<MeshFilter>().mesh.bounds = bounds;
 				}
 			}
 		}
@@ -751,10 +751,10 @@ public class MazeBuilder : MonoBehaviour
 				    && !maze[x + 1, y].wallBottom && !maze[x + 1, y + 1].wallTop) {
 					GameObject cover = (GameObject)Instantiate(cover_we);
 					cover.transform.parent = this.transform;
-					cover.transform.position = new Vector3((float)((x + 1) * tileSize), 0f, (float)((y + 1) * tileSize));
+					cover.transform.position = new Vector3((x + 1) * tileSize, 0f, (y + 1) * tileSize);
 					
-					Bounds mostBounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
-					cover.GetComponent<MeshFilter>().mesh.bounds = mostBounds;
+					Bounds bounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
+					cover.GetComponent<MeshFilter>().mesh.bounds = bounds;
 
 					cover.name = "Cover_Left";
 					Helper.DeactivateRenderer<MeshRenderer>(cover, false);
@@ -770,11 +770,11 @@ public class MazeBuilder : MonoBehaviour
 				    && !maze[x, y].wallBottom && !maze[x, y + 1].wallTop) {
 					GameObject cover = (GameObject)Instantiate(cover_we);
 					cover.transform.parent = this.transform;
-					cover.transform.position = new Vector3((float)((x + 1) * tileSize), 0f, (float)((y + 1) * tileSize));
+					cover.transform.position = new Vector3((x + 1) * tileSize, 0f, (y + 1) * tileSize);
 					cover.name = "Cover_Right";
 					
-					Bounds mostBounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
-					cover.GetComponent<MeshFilter>().mesh.bounds = mostBounds;
+					Bounds bounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
+					cover.GetComponent<MeshFilter>().mesh.bounds = bounds;
 
 					Helper.DeactivateRenderer<MeshRenderer>(cover, false);
 					mazeObjects[x, y].Add(cover);
@@ -787,11 +787,11 @@ public class MazeBuilder : MonoBehaviour
 				    && !maze[x, y + 1].wallRight && !maze[x + 1, y + 1].wallLeft) {
 					GameObject cover = (GameObject)Instantiate(cover_ns);
 					cover.transform.parent = this.transform;
-					cover.transform.position = new Vector3((float)((x + 1) * tileSize), 0f, (float)((y + 1) * tileSize));
+					cover.transform.position = new Vector3((x + 1) * tileSize, 0f, (y + 1) * tileSize);
 					cover.name = "Cover_Bottom";
 					
-					Bounds mostBounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
-					cover.GetComponent<MeshFilter>().mesh.bounds = mostBounds;
+					Bounds bounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
+					cover.GetComponent<MeshFilter>().mesh.bounds = bounds;
 
 					Helper.DeactivateRenderer<MeshRenderer>(cover, false);
 					mazeObjects[x, y].Add(cover);
@@ -804,11 +804,11 @@ public class MazeBuilder : MonoBehaviour
 				    && !maze[x, y].wallRight && !maze[x + 1, y].wallLeft) {
 					GameObject cover = (GameObject)Instantiate(cover_ns);
 					cover.transform.parent = this.transform;
-					cover.transform.position = new Vector3((float)((x + 1) * tileSize), 0f, (float)((y + 1) * tileSize));
+					cover.transform.position = new Vector3((x + 1) * tileSize, 0f, (y + 1) * tileSize);
 					cover.name = "Cover_Top";
 					
-					Bounds mostBounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
-					cover.GetComponent<MeshFilter>().mesh.bounds = mostBounds;
+					Bounds bounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
+					cover.GetComponent<MeshFilter>().mesh.bounds = bounds;
 
 					Helper.DeactivateRenderer<MeshRenderer>(cover, false);
 					mazeObjects[x, y].Add(cover);
@@ -827,8 +827,8 @@ public class MazeBuilder : MonoBehaviour
 					Helper.DeactivateRenderer<MeshRenderer>(cover, false);
 					mazeObjects[x, y + 1].Add(cover);
 					
-					Bounds mostBounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
-					cover.GetComponent<MeshFilter>().mesh.bounds = mostBounds;
+					Bounds bounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
+					cover.GetComponent<MeshFilter>().mesh.bounds = bounds;
 				}
 				if (x + 1 <= maze.GetUpperBound(0) && y + 1 <= maze.GetUpperBound(1)
 				    && maze[x, y].wallBottom && !maze[x, y].wallRight && maze[x + 1, y + 1].wallLeft && !maze[x + 1, y + 1].wallTop) {
@@ -839,8 +839,8 @@ public class MazeBuilder : MonoBehaviour
 					Helper.DeactivateRenderer<MeshRenderer>(cover, false);
 					mazeObjects[x + 1, y].Add(cover);
 					
-					Bounds mostBounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
-					cover.GetComponent<MeshFilter>().mesh.bounds = mostBounds;
+					Bounds bounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
+					cover.GetComponent<MeshFilter>().mesh.bounds = bounds;
 				}
 				if (x + 1 <= maze.GetUpperBound(0) && y + 1 <= maze.GetUpperBound(1)
 				    && maze[x, y + 1].wallTop && !maze[x, y + 1].wallRight && maze[x + 1, y].wallLeft && !maze[x + 1, y].wallBottom) {
@@ -851,8 +851,8 @@ public class MazeBuilder : MonoBehaviour
 					Helper.DeactivateRenderer<MeshRenderer>(cover, false);
 					mazeObjects[x + 1, y + 1].Add(cover);
 					
-					Bounds mostBounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
-					cover.GetComponent<MeshFilter>().mesh.bounds = mostBounds;
+					Bounds bounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
+					cover.GetComponent<MeshFilter>().mesh.bounds = bounds;
 				}
 				if (x + 1 <= maze.GetUpperBound(0) && y + 1 <= maze.GetUpperBound(1)
 				    && maze[x, y + 1].wallRight && !maze[x, y + 1].wallTop && maze[x + 1, y].wallBottom && !maze[x + 1, y].wallLeft) {
@@ -863,8 +863,8 @@ public class MazeBuilder : MonoBehaviour
 					Helper.DeactivateRenderer<MeshRenderer>(cover, false);
 					mazeObjects[x, y].Add(cover);
 					
-					Bounds mostBounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
-					cover.GetComponent<MeshFilter>().mesh.bounds = mostBounds;
+					Bounds bounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
+					cover.GetComponent<MeshFilter>().mesh.bounds = bounds;
 				}
 			}
 		}
@@ -1072,8 +1072,8 @@ public class MazeBuilder : MonoBehaviour
 		Vector2 result = Vector2.zero;
 		result.x = player.transform.position.x;
 		result.y = player.transform.position.z;
-		result.x = result.x/(float)tileSize;
-		result.y = result.y/(float)tileSize;
+		result.x = result.x/tileSize;
+		result.y = result.y/tileSize;
 		return result;
 	}
 	/// <summary>
@@ -1083,8 +1083,8 @@ public class MazeBuilder : MonoBehaviour
 		Vector2 result = Vector2.zero;
 		result.x = _pos.x;
 		result.y = _pos.z;
-		result.x = result.x/(float)tileSize;
-		result.y = result.y/(float)tileSize;
+		result.x = result.x/tileSize;
+		result.y = result.y/tileSize;
 		return result;
 	}
 
@@ -1374,7 +1374,6 @@ public class MazeBuilder : MonoBehaviour
 			if (tile != null) {
 				string swordDir = tile.GetRandomAvailableWall();
 				if (swordDir != string.Empty) {
-					GameObject sword = this.sword;
 					Vector3 rotation = Vector3.zero;
 					if (swordDir == "W") {
 						rotation = new Vector3(0, 90, 0);
@@ -1387,12 +1386,12 @@ public class MazeBuilder : MonoBehaviour
 					}
 					
 					tile.hasObject = true;
-					Swords newSword1 = ((GameObject)Instantiate(sword)).GetComponent<Swords>();
-					newSword1.transform.parent = this.transform;
-					newSword1.transform.position = new Vector3(tile.x * tileSize + (tileSize/2.0f), 0, tile.y * tileSize + (tileSize/2.0f));
-					newSword1.Ini(tile, rotation);
-					mazeObjects[tile.x, tile.y].Add(newSword1.gameObject);
-					Helper.DeactivateRenderer<Renderer>(newSword1.gameObject, false);
+					Swords newSword = ((GameObject)Instantiate(sword)).GetComponent<Swords>();
+					newSword.transform.parent = this.transform;
+					newSword.transform.position = new Vector3(tile.x * tileSize + (tileSize/2.0f), 0, tile.y * tileSize + (tileSize/2.0f));
+					newSword.Ini(tile, rotation);
+					mazeObjects[tile.x, tile.y].Add(newSword.gameObject);
+					Helper.DeactivateRenderer<Renderer>(newSword.gameObject, false);
 				}
 			}
 		}
@@ -1425,8 +1424,8 @@ public class MazeBuilder : MonoBehaviour
 				newGrid.transform.position = new Vector3(tile.x * tileSize + (tileSize/2.0f), 0, tile.y * tileSize + (tileSize/2.0f));
 				newGrid.Ini(tile);
 				
-				Bounds mostBounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
-				newGrid.GetComponent<MeshFilter>().mesh.bounds = mostBounds;
+				Bounds bounds = new Bounds(Vector3.zero, new Vector3(15, 15, 15));
+				newGrid.GetComponent<MeshFilter>().mesh.bounds = bounds;
 				
 				mazeObjects[tile.x, tile.y].Add(newGrid.gameObject);
 				Helper.DeactivateRenderer<Renderer>(newGrid.gameObject, false);

@@ -54,8 +54,8 @@ public class OpenDoorSequence : MonoBehaviour {
 		if(MazeBuilder.instance.rightDoorFound)
 		{
 			// Lifetime totals: this run's count is added to the stored sum.
-			int dOc = SWPlayerPrefs.GetInt("DoorsOpened",0);
-			SWPlayerPrefs.SetInt("DoorsOpened", dOc + MazeBuilder.instance.doorsOpened);
+			int doorsOpenedTotal = SWPlayerPrefs.GetInt("DoorsOpened",0);
+			SWPlayerPrefs.SetInt("DoorsOpened", doorsOpenedTotal + MazeBuilder.instance.doorsOpened);
 			
 			MazeBuilder.instance.AddTimeInMazeToStats();
 						

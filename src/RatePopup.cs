@@ -54,14 +54,14 @@ public class RatePopup : MonoBehaviour {
 	public static void OpenRatingsWindow(){
 		// Once "rated" exists, either rated or declined, the prompt never shows again.
 		if(instance!=null && !SWPlayerPrefs.HasKey("rated")){
-			int num=2;
+			int playsNeeded=2;
 			
 			if(SWPlayerPrefs.HasKey("rateLater")){
-				num=4;
+				playsNeeded=4;
 			}
 			
 			// Threshold is 2 plays, raised to 4 after the player chose "later".
-			if(SWPlayerPrefs.GetInt("gamePlayCountUntilRate",0)>=num){
+			if(SWPlayerPrefs.GetInt("gamePlayCountUntilRate",0)>=playsNeeded){
 				instance.transform.localPosition=new Vector3(0f,0f,instance.transform.localPosition.z);
 			}
 		}

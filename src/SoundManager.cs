@@ -234,11 +234,11 @@ public class SoundManager : MonoBehaviour
     public static AudioSource PlaySpecialSound(AudioClip clip, float volumeMod = 1)
     {
 
-        int isInArray = CheckSpecialSourceForClip(clip);
+        int sourceIndex = CheckSpecialSourceForClip(clip);
 
         // A clip gets at most one dedicated source; a second request for a clip already held
         // returns null and plays nothing.
-        if (specialSource.Count == 0 || isInArray == -1 ) {
+        if (specialSource.Count == 0 || sourceIndex == -1 ) {
             // Each special sound adds its own AudioSource to the manager object, which persists
             // until StopSpecialSound destroys it.
             AudioSource newSource = instance.gameObject.AddComponent<AudioSource>();
@@ -262,12 +262,12 @@ public class SoundManager : MonoBehaviour
     public static void StopSpecialSound(AudioClip clip, float fadeTime = 0)
     {
             if (fadeTime == 0) {
-            int isInArray = CheckSpecialSourceForClip(clip);
+            int sourceIndex = CheckSpecialSourceForClip(clip);
 
-            if (isInArray != -1) {
-                ((AudioSource)specialSource[isInArray]).Stop();
-                Destroy((AudioSource)specialSource[isInArray]);
-                specialSource.RemoveAt(isInArray);
+            if (sourceIndex != -1) {
+                ((AudioSource)specialSource[sourceIndex]).Stop();
+                Destroy((AudioSource)specialSource[sourceIndex]);
+                specialSource.RemoveAt(sourceIndex);
 
             }
             }
